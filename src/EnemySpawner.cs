@@ -56,19 +56,19 @@ public class EnemySpawner : MonoBehaviour
         // The integer Random.Range excludes its upper bound, so an empty list makes the indexing
         // below throw.
         int randomBuffIndex = UnityEngine.Random.Range(0, _buffsList.Count);
-        float randomSpawnCoordinateIndex = UnityEngine.Random.Range(0, _spawnCoordinatesXList.Count);
+        float randomSpawnCoordinate = _spawnCoordinatesXList[UnityEngine.Random.Range(0, _spawnCoordinatesXList.Count)];
 
         GameObject buff = Instantiate(_buffsList[randomBuffIndex]);
 
-        // The x coordinate comes from the index itself rather than a list value; an index of 0
-        // leaves the buff at its prefab position.
-        if (randomSpawnCoordinateIndex > 0)
+        // The buff falls half a unit nearer the middle than the chosen spawn x coordinate; a
+        // coordinate of 0 leaves the buff at its prefab position.
+        if (randomSpawnCoordinate > 0)
         {
-            buff.transform.position = new Vector2(randomSpawnCoordinateIndex - 0.5f, 8);
+            buff.transform.position = new Vector2(randomSpawnCoordinate - 0.5f, 8);
         }
-        else if (randomSpawnCoordinateIndex < 0)
+        else if (randomSpawnCoordinate < 0)
         {
-            buff.transform.position = new Vector2(randomSpawnCoordinateIndex + 0.5f, 8);
+            buff.transform.position = new Vector2(randomSpawnCoordinate + 0.5f, 8);
         }
 
         StartCoroutine(BuffsSpawnCoroutine());
