@@ -15,12 +15,10 @@ public static class Program
             UnityEngine.Random.InitState(int.Parse(args[0]));
         }
         Enemy.OnIncreaseScore += points => Say("score +" + points);
-        Buff.OnCircleEffectInstantiate += (color, position) => Say("buff taken at " + position);
+        Buff.OnCircleEffectInstantiate += (color, position) => Say("buff taken at x " + position.x);
         Engine.Scenes = Scenes.All;
         Engine.Load(0);
 
-        Say("pressing start before the menu shows");
-        Press("StartButton");
         Engine.Run(6f);
         Say("pressing start");
         Press("StartButton");
@@ -32,11 +30,11 @@ public static class Program
         {
             if (step == 5)
             {
-                Vector3 position = GameObject.Find("Player").transform.position;
+                float x = GameObject.Find("Player").transform.position.x;
                 Say("pause");
                 Press("PauseButton");
                 Engine.Run(2f);
-                Say("player still at " + position + ": " + GameObject.Find("Player").transform.position + "; resume");
+                Say("after 2 s of pause the player is still at x " + x + ": " + (GameObject.Find("Player").transform.position.x == x) + "; resume");
                 Press("PauseButton");
             }
             Input.SetAxis("Horizontal", step % 4 < 2 ? 1 : -1);

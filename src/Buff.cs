@@ -11,6 +11,7 @@ public class Buff : MonoBehaviour
 
     private Rigidbody2D _rigidBody2d;
     private SpriteRenderer _spriteRenderer;
+    private bool _isTaken;
 
     public static event Action<Color, Vector3> OnCircleEffectInstantiate;
     public static event Action OnKillAllBuff;
@@ -35,8 +36,10 @@ public class Buff : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.tag == "Player" || collision.gameObject.tag == "Bullet")
+        // A buff is taken once, even when two bullets reach it in the same frame.
+        if (!_isTaken && (collision.gameObject.tag == "Player" || collision.gameObject.tag == "Bullet"))
         {
+            _isTaken = true;
             OnCircleEffectInstantiate?.Invoke(_spriteRenderer.color, transform.position);
 
             if (gameObject.tag == "KillAllBuff")

@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.Objects.Where(g => !g.InPrefab && !g.IsDestroyed && g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>().ToArray();
+            return Engine.InScene.Where(g => g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>().ToArray();
         }
 
         public static void Destroy(Object obj)
@@ -36,7 +36,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> Components = new List<Component>();
-        internal bool IsPrefab, IsDestroyed;
+        internal bool IsPrefab, IsRemoved;
         private bool _activeSelf = true;
 
         public string name;
@@ -45,6 +45,7 @@ namespace UnityEngine
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         internal bool InPrefab { get { return IsPrefab || (transform.parent != null && transform.parent.gameObject.InPrefab); } }
+        internal bool IsDestroyed { get { return IsRemoved || (transform.parent != null && transform.parent.gameObject.IsDestroyed); } }
 
         public GameObject(string name, params Type[] components)
         {
@@ -57,7 +58,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return Engine.Objects.FirstOrDefault(g => g.name == name && !g.InPrefab && !g.IsDestroyed);
+            return Engine.InScene.FirstOrDefault(g => g.name == name);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -108,7 +109,7 @@ namespace UnityEngine
     {
         public void StartCoroutine(IEnumerator routine)
         {
-            if (Engine.Step(this, routine)) { Coroutines.Add(routine); }
+            if (Engine.Step(routine)) { Coroutines.Add(routine); }
         }
     }
 
@@ -167,7 +168,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 v, float d) { return new Vector3(v.x * d, v.y * d, v.z * d); }
-        public override string ToString() { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ")"; }
     }
 
     public struct Quaternion
@@ -269,6 +269,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<GameObject> Destroyed = new List<GameObject>();
+        internal static IEnumerable<GameObject> InScene { get { return Objects.Where(g => !g.InPrefab && !g.IsDestroyed); } }
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)>();
         private static bool _building;
@@ -339,12 +340,13 @@ namespace UnityEngine
             {
                 foreach (IEnumerator routine in behaviour.Coroutines.ToArray())
                 {
-                    if (behaviour.Coroutines.Contains(routine) && Ready(routine) && !Step(behaviour, routine)) { behaviour.Coroutines.Remove(routine); }
+                    if (behaviour.Coroutines.Contains(routine) && Ready(routine) && !Step(routine)) { behaviour.Coroutines.Remove(routine); }
                 }
             }
             DG.Tweening.ShortcutExtensions.Update();
-            foreach (GameObject gameObject in Destroyed.ToArray()) { Remove(gameObject); }
+            foreach (GameObject gameObject in Destroyed.ToArray()) { Sleep(gameObject); gameObject.IsRemoved = true; }
             Destroyed.Clear();
+            Objects.RemoveAll(g => g.IsDestroyed);
             if (NextScene.HasValue) { int index = NextScene.Value; NextScene = null; Load(index); }
         }
 
@@ -361,7 +363,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a coroutine up to its next yield; false when it has ended.</summary>
-        internal static bool Step(MonoBehaviour behaviour, IEnumerator routine)
+        internal static bool Step(IEnumerator routine)
         {
             bool going;
             try { going = routine.MoveNext(); }
@@ -406,23 +408,10 @@ namespace UnityEngine
             foreach (Transform child in gameObject.transform.Children.ToArray()) { Sleep(child.gameObject); }
         }
 
-        private static void Remove(GameObject gameObject)
-        {
-            if (gameObject.IsDestroyed) { return; }
-            Sleep(gameObject);
-            gameObject.transform.SetParent(null);
-            foreach (GameObject each in Hierarchy(gameObject)) { each.IsDestroyed = true; Objects.Remove(each); }
-        }
-
-        private static IEnumerable<GameObject> Hierarchy(GameObject gameObject)
-        {
-            return new[] { gameObject }.Concat(gameObject.transform.Children.SelectMany(child => Hierarchy(child.gameObject)));
-        }
-
         /// <summary>A deep copy of the object and its children, with the field values of each component.</summary>
         internal static GameObject Clone(GameObject original, Transform parent)
         {
-            GameObject copy = new GameObject(original.name, original.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
+            GameObject copy = new GameObject(original.name, original.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             copy.tag = original.tag;
             copy.SetActive(original.activeSelf);
             copy.transform.SetParent(parent);

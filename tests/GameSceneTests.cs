@@ -85,4 +85,127 @@ public class GameSceneTests : GameTest
         Engine.Frame();
         Assert.Equal(new[] { 10, 100 }, Points.Skip(4));
     }
+
+    [Fact]
+    public void SpawnerVariesEnemiesBringsBossesFasterEnemiesAndBuffsOnTheColumns()
+    {
+        Load(1);
+        MovePlayerAside();
+        List<(Enemy enemy, float time)> spawned = new List<(Enemy, float)>();
+        HashSet<float> buffsX = new HashSet<float>();
+        for (int frame = 0; frame < 2000; frame++)
+        {
+            Engine.Frame();
+            spawned.AddRange(All<Enemy>().Where(enemy => enemy.transform.position.y == 8 && !spawned.Any(seen => seen.enemy == enemy)).Select(enemy => (enemy, Time.time)));
+            buffsX.UnionWith(All<Buff>().Where(buff => buff.transform.position.y == 8).Select(buff => buff.transform.position.x));
+        }
+        Enemy[] bosses = spawned.Select(seen => seen.enemy).Where(enemy => enemy.gameObject.tag == "Boss").ToArray();
+        Assert.Equal(2, bosses.Length);
+        Assert.All(bosses, boss => Assert.Equal(0, boss.transform.position.x));
+        (Enemy enemy, float time)[] enemies = spawned.Where(seen => seen.enemy.gameObject.tag == "Enemy").ToArray();
+        for (int i = 1; i < enemies.Length; i++)
+        {
+            Assert.NotEqual(enemies[i - 1].enemy.gameObject.name, enemies[i].enemy.gameObject.name);
+            Assert.NotEqual(enemies[i - 1].enemy.transform.position.x, enemies[i].enemy.transform.position.x);
+        }
+        Assert.Equal(3f, enemies[1].time - enemies[0].time, 2);
+        Assert.Equal(2.8f, enemies[^1].time - enemies[^2].time, 2);
+        Assert.Contains("MoreEnemiesText: //There will be more enemies after this moment...", Engine.Shown);
+        // A buff falls half a unit nearer the middle than a spawn column, on both sides.
+        Assert.Subset(new HashSet<float> { -3.5f, -1.5f, 0, 1.5f, 3.5f }, buffsX);
+        Assert.Contains(buffsX, x => x < 0);
+    }
+
+    [Fact]
+    public void BuffsRaiseTheirCircleEffectKillAllOrShieldAndLeaveTheScreen()
+    {
+        Load(1);
+        MovePlayerAside();
+        Buff killAll = Await<Buff>(buff => buff.gameObject.tag == "KillAllBuff");
+        Run(1f);
+        int enemies = All<Enemy>().Length;
+        Assert.True(enemies > 0);
+        Points.Clear();
+        Touch(killAll.gameObject, Player.gameObject);
+        Assert.Equal(Enumerable.Repeat(20, enemies), Points);
+        CircleEffect effect = Assert.Single(All<CircleEffect>());
+        Assert.Equal(killAll.GetComponent<SpriteRenderer>().color, effect.GetComponent<SpriteRenderer>().color);
+        Run(1.1f);
+        Assert.Empty(All<CircleEffect>());
+
+        Buff shield = Await<Buff>(buff => buff.gameObject.tag == "ShieldBuff");
+        Touch(Await<Bullet>(bullet => bullet.Direction == 1).gameObject, shield.gameObject);
+        Assert.True(Find("Shield").activeSelf);
+        Run(4.9f);
+        Assert.True(Find("Shield").activeSelf);
+        Run(0.2f);
+        Assert.False(Find("Shield").activeSelf);
+        Buff missed = Await<Buff>(buff => true);
+        missed.transform.position = new Vector3(0, -8.9f, 0);
+        Run(0.1f);
+        Assert.Empty(All<Buff>());
+    }
+
+    [Fact]
+    public void HeartIconShowsLivesAndFlashesAtEachHit()
+    {
+        Load(1);
+        Run(0.1f);
+        Assert.Equal("5", Shown("Lives").text);
+        Touch(All<Bullet>()[0].gameObject, Player.gameObject);
+        Assert.Equal("4", Shown("Lives").text);
+        Assert.Single(Engine.Shown, "HeartIcon animator: HeartIconChangeColor");
+        Player.Health = -2;
+        Engine.Frame();
+        Assert.Equal("0", Shown("Lives").text);
+    }
+
+    [Fact]
+    public void PauseStopsTimeUntilPressedAgain()
+    {
+        Load(1);
+        Input.SetAxis("Horizontal", 1);
+        Run(2.9f);
+        float x = Player.transform.position.x;
+        int bullets = All<Bullet>().Length;
+        Press("PauseButton");
+        Run(2f);
+        Assert.Equal(x, Player.transform.position.x);
+        Assert.Empty(All<Enemy>());
+        Assert.Equal(bullets, All<Bullet>().Length);
+        Press("PauseButton");
+        Run(0.2f);
+        Assert.Single(All<Enemy>());
+        Assert.True(Player.transform.position.x > x);
+    }
+
+    [Fact]
+    public void GameOverShowsScoresSavesTheHighScoreAndRestartsOrGoesToTheMenu()
+    {
+        Load(1);
+        Enemy enemy = Await<Enemy>(each => true);
+        Touch(Await<Bullet>(bullet => bullet.Direction == 1).gameObject, enemy.gameObject);
+        Player.Health = 1;
+        Touch(Await<Bullet>(bullet => bullet.Direction == 1).gameObject, Player.gameObject);
+        Engine.Frame();
+        Assert.Null(Find("Player"));
+        Assert.True(Find("GameOver").GetComponent<Image>().enabled);
+        Assert.Equal("score: 30", Shown("Score").text);
+        Assert.Equal("high score: 30", Shown("HighScore").text);
+        Assert.Equal((Color)new Color32(166, 233, 115, 255), Shown("HighScore").color);
+
+        // A lower score keeps the high score, which is then not green.
+        Press("RestartButton");
+        Engine.Frame();
+        Assert.False(Find("GameOver").GetComponent<Image>().enabled);
+        Player.Health = 1;
+        Touch(Await<Bullet>(bullet => true).gameObject, Player.gameObject);
+        Assert.Equal("high score: 30", Shown("HighScore").text);
+        Assert.Equal(new Color(), Shown("HighScore").color);
+
+        Press("MainMenuButton");
+        Run(5.1f);
+        Assert.Equal(0, Engine.Scene);
+        Assert.Equal("high score: 30", Shown("HighScore").text);
+    }
 }

@@ -36,7 +36,7 @@ public abstract class GameTest : IDisposable
     protected static Text Shown(string name) { return Find(name).GetComponent<Text>(); }
 
     /// <summary>Moves the player out of the spawn columns, where its bullets hit nothing.</summary>
-    protected static void MovePlayerAside() { Player.transform.position = new Vector3(20, -4, 0); }
+    protected static void MovePlayerAside() { Player.transform.position = new Vector3(12, -4, 0); }
 
     /// <summary>Runs frame by frame until a component of the scene matches, and returns it.</summary>
     protected static T Await<T>(Func<T, bool> match) where T : UnityEngine.Object
