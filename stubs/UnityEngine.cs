@@ -91,7 +91,7 @@ namespace UnityEngine
     {
         internal GameObject Owner;
         internal bool Awoken, Live, Started;
-        internal List<IEnumerator> Coroutines = new List<IEnumerator>();
+        internal Dictionary<IEnumerator, (int frame, double at)> Coroutines = new Dictionary<IEnumerator, (int, double)>();
 
         public GameObject gameObject { get { return Owner; } }
         public Transform transform { get { return Owner.transform; } }
@@ -109,7 +109,7 @@ namespace UnityEngine
     {
         public void StartCoroutine(IEnumerator routine)
         {
-            if (Engine.Step(routine)) { Coroutines.Add(routine); }
+            Engine.Step(this, routine);
         }
     }
 
@@ -338,9 +338,9 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in Running()) { Call(behaviour, "Update"); }
             foreach (MonoBehaviour behaviour in Running(false))
             {
-                foreach (IEnumerator routine in behaviour.Coroutines.ToArray())
+                foreach (var (routine, wait) in behaviour.Coroutines.ToArray())
                 {
-                    if (behaviour.Coroutines.Contains(routine) && Ready(routine) && !Step(routine)) { behaviour.Coroutines.Remove(routine); }
+                    if (behaviour.Coroutines.ContainsKey(routine) && Frames > wait.frame && Now + 1e-6 >= wait.at) { Step(behaviour, routine); }
                 }
             }
             DG.Tweening.ShortcutExtensions.Update();
@@ -355,22 +355,17 @@ namespace UnityEngine
             return Objects.ToArray().SelectMany(g => g.Components).OfType<MonoBehaviour>().Where(b => b.Live && (b.enabled || !enabledOnly)).ToArray();
         }
 
-        private static readonly Dictionary<IEnumerator, (int frame, double at)> _waits = new Dictionary<IEnumerator, (int, double)>();
-
-        private static bool Ready(IEnumerator routine)
-        {
-            return _waits.TryGetValue(routine, out var wait) && Frames > wait.frame && Now + 1e-6 >= wait.at;
-        }
-
-        /// <summary>Runs a coroutine up to its next yield; false when it has ended.</summary>
-        internal static bool Step(IEnumerator routine)
+        /// <summary>
+        /// Runs a coroutine up to its next yield and keeps when it may resume; it ends when it has no
+        /// more steps or its object has gone to sleep.
+        /// </summary>
+        internal static void Step(Component component, IEnumerator routine)
         {
             bool going;
             try { going = routine.MoveNext(); }
             catch (Exception exception) { Debug.Log(exception); going = false; }
-            if (going) { _waits[routine] = (Frames, Now + ((routine.Current as WaitForSeconds)?.Seconds ?? 0)); }
-            else { _waits.Remove(routine); }
-            return going;
+            if (going && component.Live) { component.Coroutines[routine] = (Frames, Now + ((routine.Current as WaitForSeconds)?.Seconds ?? 0)); }
+            else { component.Coroutines.Remove(routine); }
         }
 
         internal static void Call(Component component, string method, params object[] args)
