@@ -112,7 +112,7 @@ public class Enemy : MonoBehaviour
             // never triggers it.
             if (_health == 1)
             {
-                StartCoroutine(EnemyBlimingCoroutine());
+                StartCoroutine(EnemyBlinkingCoroutine());
             }
         }
     }
@@ -127,14 +127,14 @@ public class Enemy : MonoBehaviour
     //<summary>
     //Animation
     //</summary>
-    IEnumerator EnemyBlimingCoroutine()
+    IEnumerator EnemyBlinkingCoroutine()
     {
         // The coroutine restarts itself endlessly and ends only when the object is destroyed.
         _spriteRenderer.color = new Color32(255, 129, 129, 255);
         yield return new WaitForSeconds(0.5f);
         _spriteRenderer.color = new Color32(255, 255, 255, 255);
         yield return new WaitForSeconds(0.5f);
-        StartCoroutine(EnemyBlimingCoroutine());
+        StartCoroutine(EnemyBlinkingCoroutine());
     }
 
     //<summary>
