@@ -69,7 +69,7 @@ public class Bullet : MonoBehaviour
 
     private void PrefabInstantiate(GameObject prefabType)
     {
-        GameObject particle = Instantiate(prefabType) as GameObject;
+        GameObject particle = Instantiate(prefabType);
         // The particle spawns at the bullet's local position, which matches world position only
         // while the bullet has no parent.
         particle.transform.position = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y);

@@ -160,7 +160,7 @@ public class Enemy : MonoBehaviour
     //</summary>
     private void Explosion()
     {
-        GameObject explosion = Instantiate(_explosionPrefab) as GameObject;
+        GameObject explosion = Instantiate(_explosionPrefab);
         explosion.transform.position = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y);
     }
 

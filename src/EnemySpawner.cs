@@ -86,7 +86,7 @@ public class EnemySpawner : MonoBehaviour
             index = UnityEngine.Random.Range(0, _bossList.Count);
         }
 
-        GameObject boss = Instantiate(_bossList[index]) as GameObject;
+        GameObject boss = Instantiate(_bossList[index]);
         boss.transform.position = new Vector2(0, 8);
         _lastBossIndex = index;
 
@@ -140,7 +140,7 @@ public class EnemySpawner : MonoBehaviour
             index = UnityEngine.Random.Range(0, _enemyList.Count);
         }
 
-        GameObject enemy = Instantiate(_enemyList[index]) as GameObject;
+        GameObject enemy = Instantiate(_enemyList[index]);
         enemy.transform.position = new Vector2(_spawnCoordinatesXList[spawnXPositionIndex], _spawnCoordinatesYList[spawnYPositionIndex]);
         _lastEnemyIndex = index;
         _lastCoordinateXIndex = spawnXPositionIndex;

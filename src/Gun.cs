@@ -66,7 +66,7 @@ public class Gun : MonoBehaviour
 
     private void InstantiateBullet(GameObject bulletType, float offsetX, float offsetY)
     {
-        GameObject bullet = Instantiate(bulletType) as GameObject;
+        GameObject bullet = Instantiate(bulletType);
         // The direction must be set here, before the bullet's Start reads it on its first frame.
         bullet.GetComponent<Bullet>().Direction = _direction;
         bullet.transform.position = new Vector2(gameObject.transform.position.x + offsetX, gameObject.transform.position.y + offsetY);
