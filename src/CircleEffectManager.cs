@@ -19,9 +19,8 @@ public class CircleEffectManager : MonoBehaviour
     /// </summary>
     private void InstantiateCircleEffect(Color color, Vector3 position)
     {
-        GameObject circleEffect = _circleEffectPrefab;
-        circleEffect.GetComponent<SpriteRenderer>().color = color;
-        circleEffect.transform.position = position;
-        Instantiate(circleEffect);
+        _circleEffectPrefab.GetComponent<SpriteRenderer>().color = color;
+        _circleEffectPrefab.transform.position = position;
+        Instantiate(_circleEffectPrefab);
     }
 }
