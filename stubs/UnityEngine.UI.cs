@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 
         private void Display()
         {
-            if (Live && enabled && gameObject.activeInHierarchy)
+            if (isActiveAndEnabled)
             {
                 Engine.Show(gameObject.name + ": " + _text + (color.Equals(new Color()) ? "" : " " + color));
             }
@@ -39,7 +39,7 @@ namespace UnityEngine.UI
         /// <summary>For the host: a click, which does nothing while the button is disabled or hidden.</summary>
         public void Press()
         {
-            if (Live && enabled && gameObject.activeInHierarchy) { onClick.Invoke(); }
+            if (isActiveAndEnabled) { onClick.Invoke(); }
         }
 
         public class ButtonClickedEvent

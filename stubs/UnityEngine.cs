@@ -103,6 +103,7 @@ namespace UnityEngine
     {
         private bool _enabled = true;
         public virtual bool enabled { get { return _enabled; } set { _enabled = value; } }
+        public bool isActiveAndEnabled { get { return Live && enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
