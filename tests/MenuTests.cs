@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Scene 0, the main menu: jobs 1 to 6 of shared/JOBS.md.</summary>
@@ -22,10 +21,10 @@ public class MenuTests : GameTest
     {
         Load(0);
         Run(4.9f);
-        Assert.False(Find("HighScore").GetComponent<Text>().enabled || Find("TapToStart").GetComponent<Text>().enabled);
+        Assert.False(Shown("HighScore").enabled || Shown("TapToStart").enabled);
         Press("StartButton");
         Run(0.2f);
-        Assert.True(Find("HighScore").GetComponent<Text>().enabled && Find("TapToStart").GetComponent<Text>().enabled);
+        Assert.True(Shown("HighScore").enabled && Shown("TapToStart").enabled);
         Run(3f);
         Assert.Equal(0, Engine.Scene);
     }
